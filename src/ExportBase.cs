@@ -162,7 +162,7 @@ namespace selmeria.export
                 }
                 else
                 {
-                    value = string.Empty;
+                    _DefaultExtension = string.Empty;
                 }
             }
         }
@@ -184,7 +184,7 @@ namespace selmeria.export
                 }
                 else
                 {
-                    value = string.Empty;
+                    _ExportFileName = string.Empty;
                 }
             }
         }
@@ -269,16 +269,16 @@ namespace selmeria.export
             {
                 throw new selmeriaExportException(k_EmptyFileName);
             }
-            // If output file already exists and OverWriteDst is false => stop
-            if(System.IO.File.Exists(ExportFileName) == true && OverWriteOutput == false)
-            {
-                throw new selmeriaExportException( String.Format(k_FileExists, ExportFileName));
-            }
             // If extension is not set
             if(System.IO.Path.GetExtension(ExportFileName) == string.Empty)
             {
                 // Then we set the extension with the default one
                 ExportFileName = System.IO.Path.ChangeExtension(ExportFileName, DefaultExtension);
+            }
+            // If output file already exists and OverWriteDst is false => stop
+            if(System.IO.File.Exists(ExportFileName) == true && OverWriteOutput == false)
+            {
+                throw new selmeriaExportException( String.Format(k_FileExists, ExportFileName));
             }
         }
         protected virtual void CheckSource()
@@ -292,6 +292,14 @@ namespace selmeria.export
             if(_Source.Rows.Count == 0)
             {
                 throw new selmeriaExportException(k_SourceEmpty);
+            }
+            // A table on which no column is flagged exports all its columns
+            if(ValidColCount() == 0)
+            {
+                foreach(DataColumn col in _Source.Columns)
+                {
+                    col.ExtendedProperties.Add(kFieldVisible, true);
+                }
             }
         }
         /// <summary>
@@ -983,7 +991,7 @@ namespace selmeria.export
             if(text.IndexOf(micro.ToString())>-1){text = text.Replace(micro.ToString(),"&micro;");}
             if(text.IndexOf(para.ToString())>-1){text = text.Replace(para.ToString(),"&para;");}
             if(text.IndexOf(middot.ToString())>-1){text = text.Replace(middot.ToString(),"&middot;");}
-            if(text.IndexOf(cedille.ToString())>-1){text = text.Replace(cedille.ToString(),"&cedille;");}
+            if(text.IndexOf(cedille.ToString())>-1){text = text.Replace(cedille.ToString(),"&cedil;");}
             if(text.IndexOf(sup1.ToString())>-1){text = text.Replace(sup1.ToString(),"&sup1;");}
             if(text.IndexOf(ordm.ToString())>-1){text = text.Replace(ordm.ToString(),"&ordm;");}
             if(text.IndexOf(raquo.ToString())>-1){text = text.Replace(raquo.ToString(),"&raquo;");}
@@ -1001,7 +1009,7 @@ namespace selmeria.export
             if(text.IndexOf(agrave.ToString())>-1){text = text.Replace(agrave.ToString(),"&agrave;");}
             if(text.IndexOf(Agrave.ToString())>-1){text = text.Replace(Agrave.ToString(),"&Agrave;");}
             if(text.IndexOf(aelig.ToString())>-1){text = text.Replace(aelig.ToString(),"&aelig;");}
-            if(text.IndexOf(AElig.ToString())>-1){text = text.Replace(AElig.ToString(),"&Aelig;");}
+            if(text.IndexOf(AElig.ToString())>-1){text = text.Replace(AElig.ToString(),"&AElig;");}
             if(text.IndexOf(Ascirc.ToString())>-1){text = text.Replace(Ascirc.ToString(),"&Acirc;");}
             if(text.IndexOf(ascirc.ToString())>-1){text = text.Replace(ascirc.ToString(),"&acirc;");}
             if(text.IndexOf(atilde.ToString())>-1){text = text.Replace(atilde.ToString(),"&atilde;");}
@@ -1049,6 +1057,7 @@ namespace selmeria.export
             if(text.IndexOf(yacute.ToString())>-1){text = text.Replace(yacute.ToString(),"&yacute;");}
             if(text.IndexOf(Yacute.ToString())>-1){text = text.Replace(Yacute.ToString(),"&Yacute;");}
             if(text.IndexOf(yuml.ToString())>-1){text = text.Replace(yuml.ToString(),"&yuml;");}
+            if(text.IndexOf(szlig.ToString())>-1){text = text.Replace(szlig.ToString(),"&szlig;");}
             // In pure mode a '|' in the data is always emitted as a non-breaking space entity.
             if(text.IndexOf("|")>-1){text = text.Replace("|","&nbsp;");}
             if(text.IndexOf("\"")>-1){text = text.Replace("\"","&quot;");}

@@ -714,7 +714,7 @@ using System.Collections.Specialized;
 
 			ts.Add("<html><head>" + 
 				"<title>" + Text2sgml(this.getTitle(),true,true) + "</title>" +
-				"<meta http-equiv=\"Content-Type\" content=\"text/html; charset=iso-8859-1\">" +
+				"<meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\">" +
 				"<meta name=\"GENERATOR\" content=\"" + Text2sgml(this.GeneratedBy,true,true) + "\">" +
 				"<meta name=\"Description\" content=\"DATABASE EXPORT\">" +
 				"<meta name=\"keywords\" content=\"" + Text2sgml(this._Keywords,true,true) + "\">" + 
@@ -1001,7 +1001,7 @@ using System.Collections.Specialized;
 			// Before the first split MainIndex is empty, so the first page gets no bottom link
 			// here; its navigation comes from the marker lines instead.
 			if (this.MainIndex != string.Empty && !isIndex)
-				nextprev = "<a href=\"" + MainIndex + "\">" + Text2sgml(this.strIndex,true,true) + "</a>"; 
+				nextprev = "<a href=\"" + Path.GetFileName(MainIndex) + "\">" + Text2sgml(this.strIndex,true,true) + "</a>"; 
 
 			// This closes the data table opened in OpenNewPage; on the index page it closes the
 			// table MakeIndexPage opened.
@@ -1072,7 +1072,7 @@ using System.Collections.Specialized;
 		private void WritePage(StringCollection ts, string filename)
 		{
 			// A new StreamWriter replaces any existing file and uses its default UTF-8 encoding,
-			// while the head declares iso-8859-1.
+			// which the head declares.
 			StreamWriter sw = new StreamWriter(filename);
 			try
 			{
@@ -1164,8 +1164,8 @@ using System.Collections.Specialized;
 				this.WritePage(this.CurPage, this.MakeNewPageName());
 				this.CurPage.Clear();
 				this.RecsInPage = 0;
-				// The next page is opened now, so if the data ends exactly at the limit
-				// WriteFooter still writes one extra page that holds no records.
+				// The next page is opened now; if the data ends exactly at the limit it holds no
+				// records and WriteFooter does not write it.
 				this.OpenNewPage(this.CurPage, false);
 			}
 		}
@@ -1224,7 +1224,7 @@ using System.Collections.Specialized;
 							nprev = Text2sgml(strPrevious,true,true);
 						else
 							nprev = "<a href=\"" + Path.GetFileName(Pages[i-1]) + "\">(" + (i-1+1) + ")&nbsp;" + Text2sgml(strPrevious,true,true) + "</a>";
-						nprev += "&nbsp;<a href=\"" + this.MainIndex + "\">" + Text2sgml(this.strIndex,true,true) + "</a>&nbsp;";
+						nprev += "&nbsp;<a href=\"" + Path.GetFileName(this.MainIndex) + "\">" + Text2sgml(this.strIndex,true,true) + "</a>&nbsp;";
 						if  (i==Pages.Count-1)
 							nprev += Text2sgml(strNext,true,true);
 						else
@@ -1256,7 +1256,8 @@ using System.Collections.Specialized;
 				return; // this is a single page
 			}
 			
-			this.WritePage(CurPage, this.MakeNewPageName());
+			if (this.RecsInPage > 0)
+				this.WritePage(CurPage, this.MakeNewPageName());
 			this.CurPage.Clear();
 
 			this.MakeIndexPage();

@@ -391,11 +391,10 @@ namespace selmeria.export
 				this.UsePackage("babel", this._Languages);
 				if(this._Preamble.Count > 0)
 				{
-					// Preamble lines pass through FilteredStr, so any backslash in them is turned
-					// into text rather than a command. Header lines are written raw, and footer
-					// lines are filtered again.
+					// Preamble lines are written raw, like header lines, so they may hold
+					// commands; footer lines pass through FilteredStr.
 					foreach(string s in this._Preamble)
-						OutputStream.WriteLine(this.FilteredStr(s));
+						OutputStream.WriteLine(s);
 					this.EmptyLine();
 				}
 			}

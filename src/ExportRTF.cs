@@ -248,9 +248,13 @@ namespace selmeria.export
 			{
 				c = ch;
 				// Each char above 0x7F becomes \'hh from its code taken as a two-digit hex value;
-				// for example 'é' (233) becomes \'e9. Codes above 255 produce more than two hex
-				// digits.
-				if (c > 0x7F)
+				// for example 'é' (233) becomes \'e9. Codes above 255 become \uN? with N the code
+				// as a signed 16-bit number, as announced by \uc1 in the header.
+				if (c > 0xFF)
+				{
+					sb.Append("\\u" + (short)c + "?");
+				}
+				else if (c > 0x7F)
 				{
 					sb.Append("\\'" + String.Format("{0:x2}", (int)c).ToLower());
 				}

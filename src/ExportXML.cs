@@ -176,8 +176,8 @@ namespace selmeria.export
                 case "System.Decimal" : 
                 // Decimal is converted to double first, so it gets the same "E" text as double,
                 // for example 1234.5 becomes "1.234500E+003".
-                case "System.Double"  : double db = System.Convert.ToDouble(col); wc = Text2sgml(db.ToString("E"),false);break;
-                case "System.Single"  : double dbs = System.Convert.ToDouble(col); wc = Text2sgml(dbs.ToString("E"), true);break;
+                case "System.Double"  : double db = System.Convert.ToDouble(col); wc = Text2sgml(db.ToString("E"),false, _Pure);break;
+                case "System.Single"  : double dbs = System.Convert.ToDouble(col); wc = Text2sgml(dbs.ToString("E"), true, _Pure);break;
                 case "System.Int16"   : 
                 case "System.Int32"   : 
                 case "System.Int64"   : 
@@ -192,7 +192,7 @@ namespace selmeria.export
                 default               : wc = Text2sgml(col.ToString(), true, _Pure); break;
             }
             
-            this.OutputStream.Write(" " + ColName(dcol) + "=\"" + wc + "\"");
+            this.OutputStream.Write(" " + FilterNameAscii(ColName(dcol)) + "=\"" + wc + "\"");
         }
 
         protected override void WriteBody(DataRow row) {
