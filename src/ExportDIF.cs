@@ -130,9 +130,9 @@ namespace selmeria.export
 						// write it
 						if( IsColNumber( Source.Columns[SourceColIindex] ) && !fieldrow )
 						   {
-							// Numeric columns use the "0,value" numeric form; names and all other
-							// data use the quoted string form.
-							sw.WriteLine(string.Format(DIF3, FieldData ));
+							// Numeric columns use the "0,value" numeric form, with a dot for decimal
+							// separator; names and all other data use the quoted string form.
+							sw.WriteLine(string.Format(DIF3, ChangeDecimal(FieldData) ));
 						   }
 						else
 						   {

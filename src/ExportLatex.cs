@@ -340,21 +340,24 @@ namespace selmeria.export
 				if(IsSpecial(c)) 
 				{
 					// A backslash cannot be escaped as "\\", because that is a LaTeX row break, so
-					// it is spelled as the \backslash command.
+					// it is spelled as the \textbackslash command. \~ and \^ are accents, so they
+					// are given an empty group to print the character alone.
 					if(c=='\\')
-						res.Append(@"\backslash ");
+						res.Append(@"\textbackslash{}");
+					else if(c=='~' || c=='^')
+						res.Append(@"\"+c+"{}");
 					else
 						res.Append(@"\"+c);
 				}
 				else switch((int)c)
 					 {
-						 // Character 62 is '>' and 60 is '<'. They are replaced by the \succ and
-						 // \prec commands rather than passed through as text.
+						 // Character 62 is '>' and 60 is '<'. They are replaced by the \textgreater and
+						 // \textless commands, as the fonts' own characters there are other signs.
 						 case 62:
-							 res.Append(@"\succ ");
+							 res.Append(@"\textgreater{}");
 							 break;
 						 case 60:
-							 res.Append(@"\prec ");
+							 res.Append(@"\textless{}");
 							 break;
 						 default:
 							 res.Append(c);

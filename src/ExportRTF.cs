@@ -210,7 +210,8 @@ namespace selmeria.export
 				c = ch;
 				if (c == '\t')
 				{
-					sb.Append("\\tab");
+					// The space ends the control word, so a letter or digit after the tab stays text
+					sb.Append("\\tab ");
 				}
 				else if (c == '\n')
 				{

@@ -73,9 +73,9 @@ namespace selmeria.export
 					}
 					else
 					{
-						// A stale XLEN left on the column is reset to zero here, so the name
-						// length is not counted in that case.
-						C.ExtendedProperties["XLEN"] = 0;
+						// A stale XLEN left on the column by an export that failed is reset to
+						// the column name length too.
+						C.ExtendedProperties["XLEN"] = FilterNameAscii(ColName(C)).Length;
 					}
 					// Column names go in row Y1, so data rows start at Y2, which is ExportedCount
 					// + 1.
@@ -116,7 +116,7 @@ namespace selmeria.export
 						// Dates are written as OLE Automation serial numbers with a date format
 						// record, so the spreadsheet shows them as dates rather than text.
 						double MyOADate= MyDate.ToOADate();
-						FieldData = MyOADate.ToString("G");
+						FieldData = ChangeDecimal(MyOADate.ToString("G"));
 						OutputStream.WriteLine("F;P0;FG0G;X" + Col.ToString("g") + ";Y" + MyRow.ToString("g"));
 						OutputStream.WriteLine("C;N;K" + FieldData);
 						MySYLKDataValid=true;

@@ -121,7 +121,7 @@ namespace selmeria.export
                 case "System.Int32"   : return "i4";
                 case "System.Int64"   : return "i8";
                 case "System.Byte"    : return "u1";
-                case "System.SByte"   : return "ui1";
+                case "System.SByte"   : return "i1";
                 case "System.Single"  : return "float.IEEE.754.64"; 
                 case "System.UInt16"  : return "ui2";
                 case "System.UInt32"  : return "ui4";
@@ -175,9 +175,9 @@ namespace selmeria.export
                 case "System.DateTime": System.DateTime dt = System.Convert.ToDateTime(col); wc = dt.ToString("yyyyMMdd") +"T"+ System.Convert.ToDateTime(col).ToString("HH:mm:ss"); break;  // ISO8601    yyyyMMddTHH:mm:ss
                 case "System.Decimal" : 
                 // Decimal is converted to double first, so it gets the same "E" text as double,
-                // for example 1234.5 becomes "1.234500E+003".
-                case "System.Double"  : double db = System.Convert.ToDouble(col); wc = Text2sgml(db.ToString("E"),false, _Pure);break;
-                case "System.Single"  : double dbs = System.Convert.ToDouble(col); wc = Text2sgml(dbs.ToString("E"), true, _Pure);break;
+                // for example 1234.5 becomes "1.234500E+003", with a dot whatever the culture.
+                case "System.Double"  : double db = System.Convert.ToDouble(col); wc = Text2sgml(ChangeDecimal(db.ToString("E")),false, _Pure);break;
+                case "System.Single"  : double dbs = System.Convert.ToDouble(col); wc = Text2sgml(ChangeDecimal(dbs.ToString("E")), true, _Pure);break;
                 case "System.Int16"   : 
                 case "System.Int32"   : 
                 case "System.Int64"   : 

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -68,6 +69,27 @@ namespace selmeria.export.Tests
 			Assert.Equal(new string[] { "E", "" }, lines.Skip(lines.Length - 2).ToArray());
 		}
 
+		[Fact]
+		public void DifSylkXml_WriteNumbersWithADotUnderACommaCulture()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+			try
+			{
+				DataTable table = new DataTable();
+				table.Columns.Add("Salary", typeof(double));
+				table.Columns.Add("Seen", typeof(DateTime));
+				table.Rows.Add(2500.5, new DateTime(1985, 3, 1, 12, 0, 0));
+				Assert.Contains("0,2500.5", Lines(Run(new ExportDIF(), "n.dif", table)));
+				Assert.Contains("C;N;K31107.5", Lines(Run(new ExportSYLK(), "n.slk", table)));
+				Assert.Contains("Salary=\"2.500500E+003\"", Run(new ExportXML(), "n.xml", table));
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
+		}
+
 		private XmlDocument RunXml(ExportXML xml, DataTable table)
 		{
 			XmlDocument doc = new XmlDocument();
@@ -119,6 +141,7 @@ namespace selmeria.export.Tests
 		{
 			DataTable table = People();
 			table.Rows.Add("50% & {more}", 7);
+			table.Rows.Add(@"<a\b> ~x^2", 8);
 			string[] lines = Lines(Run(new ExportLatex(), "people.tex", table));
 			Assert.Equal(@"\documentclass[a4paper,landscape]{article}", lines[0]);
 			int tabular = Array.IndexOf(lines, @"\begin{tabular}{|l|r|}");
@@ -127,7 +150,8 @@ namespace selmeria.export.Tests
 			Assert.Equal("Ann \"A\" & 41", lines[tabular + 5]);
 			Assert.Equal("Bob & ", lines[tabular + 8]);
 			Assert.Equal(@"50\% \& \{more\} & 7", lines[tabular + 11]);
-			Assert.Equal(new string[] { @"\end{tabular}", "", @"\end{center}", @"\end{document}", "" }, lines.Skip(tabular + 14).ToArray());
+			Assert.Equal(@"\textless{}a\textbackslash{}b\textgreater{} \~{}x\^{}2 & 8", lines[tabular + 14]);
+			Assert.Equal(new string[] { @"\end{tabular}", "", @"\end{center}", @"\end{document}", "" }, lines.Skip(tabular + 17).ToArray());
 		}
 
 		[Fact]
@@ -154,11 +178,13 @@ namespace selmeria.export.Tests
 		}
 
 		[Fact]
-		public void Rtf_EscapesHighCharacters()
+		public void Rtf_EscapesTabsAndHighCharacters()
 		{
 			DataTable table = People();
+			table.Rows[0]["Name"] = "a\tb1";
 			table.Rows[1]["Name"] = "Zoé {5 €}";
 			string rtf = Run(new ExportRTF(), "people.rtf", table);
+			Assert.Contains(@" 1\cell a\tab b1\cell ", rtf);
 			Assert.Contains(@"Zo\'e9 \{5 \u8364?\}\cell ", rtf);
 		}
 
