@@ -303,7 +303,7 @@ namespace selmeria.export
             }
         }
         /// <summary>
-        /// Checks for unsupported byte[] (FliedType Blob) fields and remove the ExportAttribute to avoid output.
+        /// Checks for unsupported byte[] (FieldType Blob) fields and remove the ExportAttribute to avoid output.
         /// </summary>
         protected virtual void CheckFieldTypes()
         {
@@ -607,9 +607,9 @@ namespace selmeria.export
         {
             // Leading zeros are allowed
             Regex nonNumericRegex = new Regex("[^0-9]");
-            // The unanchored pattern only has to find one non-zero digit, since line 571 has
-            // already excluded every other character. So "007" passes, while "000" and the empty
-            // string fail.
+            // The unanchored pattern only has to find one non-zero digit, since nonNumericRegex
+            // has already excluded every other character. So "007" passes, while "000" and the
+            // empty string fail.
             Regex naturalNumberRegex = new Regex("0*[1-9][0-9]*");
             bool regBool1 = nonNumericRegex.IsMatch(strNumber);
             bool regBool2 = naturalNumberRegex.IsMatch(strNumber);
@@ -647,8 +647,8 @@ namespace selmeria.export
         {
             // Leading zeros are allowed;
             Regex nonNumericRegex = new Regex("[^0-9.]");
-            // A dot is allowed, as in ".5" or "1.5". Line 606 then rejects any string with two
-            // dots, such as "1.2.3".
+            // A dot is allowed, as in ".5" or "1.5". positiveNumberRegex2 then rejects any string
+            // with two dots, such as "1.2.3".
             Regex positiveNumberRegex1 = new Regex("^[.][0-9]+$|[0-9]*[.]*[0-9]+$");
             Regex positiveNumberRegex2 = new Regex("[0-9]*[.][0-9]*[.][0-9]*");
             bool regBool1 = nonNumericRegex.IsMatch(strNumber);
@@ -665,7 +665,7 @@ namespace selmeria.export
             // Only one dot is allowed
             Regex nonNumericRegex = new Regex("[^0-9.-]");
             Regex otherRegex = new Regex("[0-9]*[.][0-9]*[.][0-9]*");
-            // Rejects a second minus anywhere, as line 620 does for a second dot. The combined
+            // Rejects a second minus anywhere, as otherRegex does for a second dot. The combined
             // pattern then requires the minus, if any, to come first and the string to end with a
             // digit.
             Regex signRegex = new Regex("[0-9]*[-][0-9]*[-][0-9]*");
@@ -787,10 +787,8 @@ namespace selmeria.export
             // as one space, and a lone LF or a tab simply vanishes.
             txt = txt.Replace('\r', ' ');
             StringBuilder result = new StringBuilder(txt.Length);
-            char c;
-            foreach(char x in txt)
+            foreach(char c in txt)
             {
-                c = (char)x;
                 if(c >= 32)
                 {
                     result.Append(c);
@@ -866,16 +864,16 @@ namespace selmeria.export
             }
 
             // accentued characters
-            const char AE = (char)0xC4;
-            const char ae = (char)0xE4;
-            const char ascirc = (char)0xE2;
-            const char Ascirc = (char)0xC2;
+            const char Auml = (char)0xC4;
+            const char auml = (char)0xE4;
+            const char acirc = (char)0xE2;
+            const char Acirc = (char)0xC2;
             const char atilde = (char)0xE3;
             const char Atilde = (char)0xC3;
             const char agrave = (char)0xE0;
             const char Agrave = (char)0xC0;
             const char aring = (char)0xE5;
-            const char ARING = (char)0xC5;
+            const char Aring = (char)0xC5;
             const char aelig = (char)0xE6;
             const char AElig = (char)0xC6;
             const char aacute = (char)0xE1;
@@ -949,7 +947,7 @@ namespace selmeria.export
             const char micro = (char)0xB5;
             const char para = (char)0xB6;
             const char middot = (char)0xB7;
-            const char cedille = (char)0xB8;
+            const char cedil = (char)0xB8;
             const char sup1 = (char)0xB9;
             const char ordm = (char)0xBA;
             const char raquo = (char)0xBB;
@@ -958,11 +956,11 @@ namespace selmeria.export
             const char frac34 = (char)0xBE;
             const char iquest = (char)0xBF;
             const char cr = (char)13;
-            const char nv = (char)10;
+            const char lf = (char)10;
 
             // Existing ampersands are parked as "##amp;" before any entity is inserted. Otherwise
-            // the '&' of every entity added below would itself be escaped. Line 1000 turns the
-            // marker back into "&amp;" once all entity replacements are done.
+            // the '&' of every entity added below would itself be escaped. The "##amp"
+            // replacement turns the marker back into "&amp;" once all entities are inserted.
             if(text.IndexOf("&")>-1){text = text.Replace("&","##amp;");}
             if(text.IndexOf(yuml.ToString())>-1){text = text.Replace(yuml.ToString(),"&yuml;");}
             if(text.IndexOf(thorn.ToString())>-1){text = text.Replace(thorn.ToString(),"&thorn;");}
@@ -991,7 +989,7 @@ namespace selmeria.export
             if(text.IndexOf(micro.ToString())>-1){text = text.Replace(micro.ToString(),"&micro;");}
             if(text.IndexOf(para.ToString())>-1){text = text.Replace(para.ToString(),"&para;");}
             if(text.IndexOf(middot.ToString())>-1){text = text.Replace(middot.ToString(),"&middot;");}
-            if(text.IndexOf(cedille.ToString())>-1){text = text.Replace(cedille.ToString(),"&cedil;");}
+            if(text.IndexOf(cedil.ToString())>-1){text = text.Replace(cedil.ToString(),"&cedil;");}
             if(text.IndexOf(sup1.ToString())>-1){text = text.Replace(sup1.ToString(),"&sup1;");}
             if(text.IndexOf(ordm.ToString())>-1){text = text.Replace(ordm.ToString(),"&ordm;");}
             if(text.IndexOf(raquo.ToString())>-1){text = text.Replace(raquo.ToString(),"&raquo;");}
@@ -1001,17 +999,17 @@ namespace selmeria.export
             if(text.IndexOf(iquest.ToString())>-1){text = text.Replace(iquest.ToString(),"&iquest;");}
 
             if(text.IndexOf(aring.ToString())>-1){text = text.Replace(aring.ToString(),"&aring;");}
-            if(text.IndexOf(ARING.ToString())>-1){text = text.Replace(ARING.ToString(),"&Aring;");}
-            if(text.IndexOf(ae.ToString())>-1){text = text.Replace(ae.ToString(),"&auml;");}
-            if(text.IndexOf(AE.ToString())>-1){text = text.Replace(AE.ToString(),"&Auml;");}
+            if(text.IndexOf(Aring.ToString())>-1){text = text.Replace(Aring.ToString(),"&Aring;");}
+            if(text.IndexOf(auml.ToString())>-1){text = text.Replace(auml.ToString(),"&auml;");}
+            if(text.IndexOf(Auml.ToString())>-1){text = text.Replace(Auml.ToString(),"&Auml;");}
             if(text.IndexOf(aacute.ToString())>-1){text = text.Replace(aacute.ToString(),"&aacute;");}
             if(text.IndexOf(Aacute.ToString())>-1){text = text.Replace(Aacute.ToString(),"&Aacute;");}
             if(text.IndexOf(agrave.ToString())>-1){text = text.Replace(agrave.ToString(),"&agrave;");}
             if(text.IndexOf(Agrave.ToString())>-1){text = text.Replace(Agrave.ToString(),"&Agrave;");}
             if(text.IndexOf(aelig.ToString())>-1){text = text.Replace(aelig.ToString(),"&aelig;");}
             if(text.IndexOf(AElig.ToString())>-1){text = text.Replace(AElig.ToString(),"&AElig;");}
-            if(text.IndexOf(Ascirc.ToString())>-1){text = text.Replace(Ascirc.ToString(),"&Acirc;");}
-            if(text.IndexOf(ascirc.ToString())>-1){text = text.Replace(ascirc.ToString(),"&acirc;");}
+            if(text.IndexOf(Acirc.ToString())>-1){text = text.Replace(Acirc.ToString(),"&Acirc;");}
+            if(text.IndexOf(acirc.ToString())>-1){text = text.Replace(acirc.ToString(),"&acirc;");}
             if(text.IndexOf(atilde.ToString())>-1){text = text.Replace(atilde.ToString(),"&atilde;");}
             if(text.IndexOf(Atilde.ToString())>-1){text = text.Replace(Atilde.ToString(),"&Atilde;");}
             if(text.IndexOf(ccedil.ToString())>-1){text = text.Replace(ccedil.ToString(),"&ccedil;");}
@@ -1064,10 +1062,10 @@ namespace selmeria.export
 
 
             // CRLF is collapsed to LF first, and lone CRs are then dropped, so each line break
-            // reaches line 1002 as exactly one LF and yields exactly one "<br>".
-            if(text.IndexOf(cr.ToString()+nv.ToString())>-1)
+            // reaches the "<br>" replacement as exactly one LF and yields exactly one "<br>".
+            if(text.IndexOf(cr.ToString()+lf.ToString())>-1)
             {
-                text = text.Replace(cr.ToString()+nv.ToString(),nv.ToString());
+                text = text.Replace(cr.ToString()+lf.ToString(),lf.ToString());
             }
             if(text.IndexOf(cr.ToString())>-1){text = text.Replace(cr.ToString(),"");}
             // The angle brackets are escaped only when full is true. With full false, any markup
@@ -1081,7 +1079,7 @@ namespace selmeria.export
             // the input carries the "##amp" marker, so only those become "&amp;".
             if(text.IndexOf("##amp")>-1){text = text.Replace("##amp","&amp");}
 
-            if(text.IndexOf(nv.ToString())>-1){text = text.Replace(nv.ToString(),"<br>");}
+            if(text.IndexOf(lf.ToString())>-1){text = text.Replace(lf.ToString(),"<br>");}
             // Walks backwards so that each insertion lengthens the string only behind the loop
             // index, and characters not yet visited keep their positions. Any control character
             // still left after the line-break handling becomes a numeric reference, for example a
