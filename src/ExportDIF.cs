@@ -105,38 +105,38 @@ namespace selmeria.export
 		{
 			// this templates suit double and other type
 			string Q = "\"";
-			string DIF2  = "-1,0\r\nBOT";
-			string DIF3  = "0,{0}\r\nV"; // other data
-			string DIF4  = "1,0\r\n"+Q+"{0}"+Q; // string Data
+			string BOT     = "-1,0\r\nBOT";
+			string NUMERIC = "0,{0}\r\nV"; // other data
+			string STRING  = "1,0\r\n"+Q+"{0}"+Q; // string Data
 
-			// DIF header
-			sw.WriteLine( DIF2 );
+			// beginning of tuple
+			sw.WriteLine( BOT );
 
 			// begin the ligne
 			string FieldData;
 			// loop on every column
-			for(int SourceColIindex=0; SourceColIindex<Source.Columns.Count; SourceColIindex++)
+			for(int SourceColIndex=0; SourceColIndex<Source.Columns.Count; SourceColIndex++)
 			{
 				// Only visible columns are written, matching the VECTORS count in the header.
-				if(Source.Columns[SourceColIindex].ExtendedProperties.ContainsKey(kFieldVisible))
+				if(Source.Columns[SourceColIndex].ExtendedProperties.ContainsKey(kFieldVisible))
 				{
 					// if we need field row or source row is not null
 					if(fieldrow || row != null)
 					{
 						// get column and clean control codes
-						if(fieldrow) { FieldData = FilterNameAscii(ColName(Source.Columns[SourceColIindex]));}
-						else         { FieldData = row[SourceColIindex].ToString();}
+						if(fieldrow) { FieldData = FilterNameAscii(ColName(Source.Columns[SourceColIndex]));}
+						else         { FieldData = row[SourceColIndex].ToString();}
 						FieldData = NoControl( FieldData );
 						// write it
-						if( IsColNumber( Source.Columns[SourceColIindex] ) && !fieldrow )
+						if( IsColNumber( Source.Columns[SourceColIndex] ) && !fieldrow )
 						   {
 							// Numeric columns use the "0,value" numeric form, with a dot for decimal
 							// separator; names and all other data use the quoted string form.
-							sw.WriteLine(string.Format(DIF3, ChangeDecimal(FieldData) ));
+							sw.WriteLine(string.Format(NUMERIC, ChangeDecimal(FieldData) ));
 						   }
 						else
 						   {
-							sw.WriteLine(string.Format(DIF4, FieldData ));
+							sw.WriteLine(string.Format(STRING, FieldData ));
 						   }
 					}
 				}
@@ -167,9 +167,9 @@ namespace selmeria.export
 			while(true)
 			{
 				count++;
-				// Line 8 of the temp file is the "0,0" placeholder after DATA; it is replaced by
-				// the real tuple count, and the placeholder itself is never read, so line 8 is
-				// dropped.
+				// Line 8 is the tuple count, which belongs right after TUPLES and which the temp
+				// file leaves out; it is written here without reading, so the temp file's own
+				// line 8 follows it.
 				if (count == 8){
 					int realrowcount = ExportedCount;
 					// The name row counts as a tuple, so it is added to the exported rows.

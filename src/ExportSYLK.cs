@@ -95,24 +95,24 @@ namespace selmeria.export
 			string FieldData;
 			bool MySYLKDataValid;
 			int MyRow;
-			for(int SourceColIindex=0; SourceColIindex<Source.Columns.Count; SourceColIindex++)
+			for(int SourceColIndex=0; SourceColIndex<Source.Columns.Count; SourceColIndex++)
 			{
-				if(!Source.Columns[SourceColIindex].ExtendedProperties.ContainsKey(kFieldVisible)){continue;}
+				if(!Source.Columns[SourceColIndex].ExtendedProperties.ContainsKey(kFieldVisible)){continue;}
 				// Null values write no cell but still advance Col, so later cells stay in their
 				// own columns.
-				if(row[SourceColIindex] is DBNull) {Col ++; continue;}
-				FieldData = NoControl(row[SourceColIindex].ToString()).Trim();
+				if(row[SourceColIndex] is DBNull) {Col ++; continue;}
+				FieldData = NoControl(row[SourceColIndex].ToString()).Trim();
 				// ExportedCount is taken as the 1-based number of the current data row; plus one
 				// skips the name row, so the first row lands on Y2.
-				MyRow = (int)(ExportedCount +1);
+				MyRow = ExportedCount + 1;
 				MySYLKDataValid=false;
-				switch(Source.Columns[SourceColIindex].DataType.ToString())
+				switch(Source.Columns[SourceColIndex].DataType.ToString())
 				{
 					case "System.Boolean":
-						FieldData = (row[SourceColIindex].ToString().ToUpper());
+						FieldData = (row[SourceColIndex].ToString().ToUpper());
 						break;
 					case "System.DateTime":
-						DateTime MyDate = Convert.ToDateTime(row[SourceColIindex]);
+						DateTime MyDate = Convert.ToDateTime(row[SourceColIndex]);
 						// Dates are written as OLE Automation serial numbers with a date format
 						// record, so the spreadsheet shows them as dates rather than text.
 						double MyOADate= MyDate.ToOADate();
@@ -125,7 +125,7 @@ namespace selmeria.export
 					case "System.Double":
 					case "System.Single":
 						// Decimal format ?
-						double MyDouble = Convert.ToDouble(row[SourceColIindex]);
+						double MyDouble = Convert.ToDouble(row[SourceColIndex]);
 						// ChangeDecimal is applied to the "g" text of the number before it is
 						// written as an unquoted numeric cell.
 						FieldData = ChangeDecimal(MyDouble.ToString("g"));
@@ -140,7 +140,7 @@ namespace selmeria.export
 					case "System.UInt16":
 					case "System.UInt32":
 					case "System.UInt64":
-						long MyLong = Convert.ToInt64(row[SourceColIindex]);
+						long MyLong = Convert.ToInt64(row[SourceColIndex]);
 						FieldData = MyLong.ToString("g");
 						OutputStream.WriteLine("C;X" + Col.ToString("g") + ";Y" + MyRow.ToString("g") + ";K" + FieldData);
 						MySYLKDataValid=true;
@@ -150,7 +150,7 @@ namespace selmeria.export
 					default:
 						// Text values pass through VerifQuote with ';' because ';' separates
 						// fields in a SYLK record.
-						FieldData = VerifQuote( NoControl(row[SourceColIindex].ToString()), ';', ';');
+						FieldData = VerifQuote( NoControl(row[SourceColIndex].ToString()), ';', ';');
 						break;
 				}
 				// Put Cell
@@ -161,9 +161,9 @@ namespace selmeria.export
 						}
 				// Keeps the widest value seen per column; this cast needs XLEN to have been set in
 				// WriteHeader for every visible column.
-				if(FieldData.Length > (int)Source.Columns[SourceColIindex].ExtendedProperties["XLEN"])
+				if(FieldData.Length > (int)Source.Columns[SourceColIndex].ExtendedProperties["XLEN"])
 				{
-					Source.Columns[SourceColIindex].ExtendedProperties["XLEN"] = FieldData.Length;
+					Source.Columns[SourceColIndex].ExtendedProperties["XLEN"] = FieldData.Length;
 				}
 						// Inc counter
 						Col ++;
