@@ -349,14 +349,14 @@ namespace selmeria.export
 					else
 						res.Append(@"\"+c);
 				}
-				else switch((int)c)
+				else switch(c)
 					 {
-						 // Character 62 is '>' and 60 is '<'. They are replaced by the \textgreater and
-						 // \textless commands, as the fonts' own characters there are other signs.
-						 case 62:
+						 // '>' and '<' are replaced by the \textgreater and \textless commands, as the
+						 // fonts' own characters there are other signs.
+						 case '>':
 							 res.Append(@"\textgreater{}");
 							 break;
-						 case 60:
+						 case '<':
 							 res.Append(@"\textless{}");
 							 break;
 						 default:

@@ -204,10 +204,8 @@ namespace selmeria.export
 		private string CleanCodes(string s)
 		{
 			StringBuilder sb = new StringBuilder();
-			char c;
-			foreach(char ch in s)
+			foreach(char c in s)
 			{
-				c = ch;
 				if (c == '\t')
 				{
 					// The space ends the control word, so a letter or digit after the tab stays text
@@ -244,10 +242,8 @@ namespace selmeria.export
 		private string ConvertHiChars(string s)
 		{
 			StringBuilder sb = new StringBuilder();
-			char c;
-			foreach(char ch in s)
+			foreach(char c in s)
 			{
-				c = ch;
 				// Each char above 0x7F becomes \'hh from its code taken as a two-digit hex value;
 				// for example 'é' (233) becomes \'e9. Codes above 255 become \uN? with N the code
 				// as a signed 16-bit number, as announced by \uc1 in the header.

@@ -50,7 +50,7 @@ namespace selmeria.export
         }
 
         /// <summary>
-        ///   If pure is switched off all signs with code > 127 are treten as they are and are not converted into the htlm representations.
+        ///   If pure is switched off all signs with code > 127 are treated as they are and are not converted into the html representations.
         /// </summary>
         [Browsable(true)]
         [DefaultValue(true)]
@@ -172,7 +172,7 @@ namespace selmeria.export
                 case "System.Char"    : wc = Text2sgml(col.ToString(), true, _Pure); break;
                 // Written as eight date digits, a literal T, then HH:mm:ss, which is the layout
                 // announced as dateTime.iso8601 in the metadata.
-                case "System.DateTime": System.DateTime dt = System.Convert.ToDateTime(col); wc = dt.ToString("yyyyMMdd") +"T"+ System.Convert.ToDateTime(col).ToString("HH:mm:ss"); break;  // ISO8601    yyyyMMddTHH:mm:ss
+                case "System.DateTime": System.DateTime dt = System.Convert.ToDateTime(col); wc = dt.ToString("yyyyMMdd") +"T"+ dt.ToString("HH:mm:ss"); break;  // ISO8601    yyyyMMddTHH:mm:ss
                 case "System.Decimal" : 
                 // Decimal is converted to double first, so it gets the same "E" text as double,
                 // for example 1234.5 becomes "1.234500E+003", with a dot whatever the culture.
